@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; both methods do nothing.
+/// </summary>
+public class MouseLook : MonoBehaviour {
+	void Start () {
+	}
+	void Update () {
+	}
+}
