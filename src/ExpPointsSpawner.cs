@@ -25,7 +25,9 @@ public class ExpPointsSpawner : MonoBehaviour {
 	
 	void Start () {
 		ps = this;
-		indexSpawn = Random.Range (0, Objectman.Length);
+		// The last prefab is the rare orb, which has its own counter, so it is left out here as in
+		// every later pick.
+		indexSpawn = Random.Range (0, Objectman.Length - 1);
 		objs = new List<GameObject> ();
 	}
 	

@@ -12,6 +12,12 @@ public class MainMenu : MonoBehaviour, INonSkippableVideoAdListener, IRewardedVi
 	public Text NameInput;
 	public string Name = string.Empty;
 	bool adShow = true;
+	void Start () {
+		// The ad callbacks below reach this menu only once it is registered as their listener.
+		Appodeal.setSkippableVideoCallbacks (this);
+		Appodeal.setNonSkippableVideoCallbacks (this);
+		Appodeal.setRewardedVideoCallbacks (this);
+	}
 	public void LoadLevel () {
 		// An empty name does nothing; Update also disables the button unless the name has 1 to 19
 		// characters.
