@@ -9,7 +9,7 @@ using ControlFreak2;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Program {
+static class Program {
 	static void Main () {
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Scenes.Register ();
@@ -26,7 +26,7 @@ public static class Program {
 	}
 
 	/// <summary>Runs one typed command and the frames after it; a refused command returns why and changes nothing.</summary>
-	public static string Command (string line) {
+	static string Command (string line) {
 		string[] words = line.Split (' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		string verb = words.Length > 0 ? words [0] : "";
 		string rest = words.Length > 1 ? words [1] : "";
@@ -120,7 +120,7 @@ public static class Program {
 			.SelectMany (i => i == 6 && spawner.UpdateSkinUI [6].transform.FindChild ("Skin2").gameObject.activeSelf ? Scenes.SkinOffers [6].Append (17) : Scenes.SkinOffers [i]).ToArray ();
 	}
 
-	public static string Screen () {
+	static string Screen () {
 		GameObject menuObject = GameObject.Find ("MainMenu");
 		if (menuObject != null) {
 			MainMenu menu = menuObject.GetComponent<MainMenu> ();

@@ -34,9 +34,9 @@ public class FieldTests {
 		PlayerStats player = Play.Game ();
 		ExpPointsSpawner.ps.MaxObject = 10;
 		Play.Frames (20);
-		// An unguarded orb, away from the triggers and defenders of guarded ones.
+		// An unguarded orb, away from other orbs and from the triggers and defenders of guarded ones.
 		ExpPoint[] orbs = GameObject.FindGameObjectsWithTag ("ExpPoint").Select (g => g.GetComponent<ExpPoint> ()).ToArray ();
-		ExpPoint orb = orbs.First (o => o.AddExp < 120 && orbs.All (g => g.AddExp < 120 || Vector3.Distance (g.transform.position, o.transform.position) > 15));
+		ExpPoint orb = orbs.First (o => o.AddExp < 120 && orbs.All (g => g == o || Vector3.Distance (g.transform.position, o.transform.position) > (g.AddExp < 120 ? 6 : 15)));
 		orb.health = 1;
 		player.health = 100;
 		player.transform.position = orb.transform.position + new Vector3 (2.4f, 0, 0);
@@ -52,14 +52,20 @@ public class FieldTests {
 		Assert.Equal (10, ExpPointsSpawner.ps.ObjectsNumber);
 	}
 
-	[Fact]
-	public void DefendersChaseTheTankInTheirOrbsTriggerAndTouchingCostsItFive () {
-		PlayerStats player = Play.Game ();
+	/// <summary>A guarded orb, with the tank just driven into its trigger.</summary>
+	static ExpPoint GuardedOrbAround (PlayerStats player) {
 		ExpPoint orb = Play.Orb (2, player.transform.position + new Vector3 (30, 0, 0));
 		Play.Frames (1);
 		player.transform.position = orb.transform.position + new Vector3 (-9, 0, 0);
-
 		Play.Frames (1);
+		return orb;
+	}
+
+	[Fact]
+	public void DefendersChaseTheTankInTheirOrbsTriggerAndTouchingCostsItFive () {
+		PlayerStats player = Play.Game ();
+		ExpPoint orb = GuardedOrbAround (player);
+
 		Assert.Same (player.gameObject, orb.tObj);
 		Play.Seconds (1);
 		Assert.All (GameObject.FindGameObjectsWithTag ("Defender"), d => Assert.True (Vector3.Distance (d.transform.position, player.transform.position) < 2));
@@ -70,10 +76,7 @@ public class FieldTests {
 	[Fact]
 	public void DefendersGiveUpPastTwentyUnitsFromTheirOrbAndGoHome () {
 		PlayerStats player = Play.Game ();
-		ExpPoint orb = Play.Orb (2, player.transform.position + new Vector3 (30, 0, 0));
-		Play.Frames (1);
-		player.transform.position = orb.transform.position + new Vector3 (-9, 0, 0);
-		Play.Frames (1);
+		ExpPoint orb = GuardedOrbAround (player);
 		player.transform.position = orb.transform.position + new Vector3 (-60, 0, 0);
 
 		Play.Seconds (1);
@@ -105,10 +108,10 @@ public class FieldTests {
 			PlayerStats.Names = names;
 		}
 
-		// Bots may have shot each other down since.
-		PlayerStats[] bots = Play.Bots ().Select (g => g.GetComponent<PlayerStats> ()).ToArray ();
+		// The first ten, less any that the others have shot down since.
+		PlayerStats[] bots = seen.Where (g => g != null).Select (g => g.GetComponent<PlayerStats> ()).ToArray ();
 		Assert.Equal (10, seen.Count);
-		Assert.Equal (bots.Length, PlayerSpawner.ps.NPCCount);
+		Assert.Equal (Play.Bots ().Length, PlayerSpawner.ps.NPCCount);
 		Assert.Equal (bots.Length, bots.Select (b => b.Name).Distinct ().Count ());
 		Assert.All (bots, b => Assert.InRange (b.lvl, 5, 14));
 		Assert.All (bots, b => Assert.Equal (b.lvl, b.updates));
