@@ -15,6 +15,9 @@ public class ExpPoint : MonoBehaviour {
 	SpriteRenderer sr;
 	Color lC;
 	public GameObject tObj;
+	// Destroy takes effect only at the end of the frame, after every physics step of that frame,
+	// so this makes sure a death is counted once.
+	bool dead;
 	
 	// Use this for initialization
 	void Start () {
@@ -44,7 +47,8 @@ public class ExpPoint : MonoBehaviour {
 		
 		}
 
-		if (gameObject && health <= 0f) {
+		if (gameObject && health <= 0f && !dead) {
+			dead = true;
 			// An AddExp of exactly 1000 marks the rare orb, which has its own spawner counter;
 			// each destroyed orb must decrement the right one or respawning stops.
 			if (AddExp == 1000){

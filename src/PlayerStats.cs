@@ -39,6 +39,9 @@ public class PlayerStats : MonoBehaviour {
     public TextMesh nameText;
 
     public string Name = "";
+    // Destroy takes effect only at the end of the frame, after every physics step of that frame,
+    // so this makes sure a death is handled once.
+    bool dead;
     void Start()
     {
         // Child 0 must hold the SpriteRenderer. UpdateSkin swaps the sprite on the same child, and
@@ -131,8 +134,9 @@ public class PlayerStats : MonoBehaviour {
             }
 
             //Death
-            if (health < 0 && gameObject != null)
+            if (health < 0 && gameObject != null && !dead)
             {
+                dead = true;
                 // Range(0, 3) yields 0, 1 or 2, so the ad shows on roughly one death in three.
                 if (UnityEngine.Random.Range(0, 3) == 0)
                 {
@@ -164,8 +168,9 @@ public class PlayerStats : MonoBehaviour {
             }
 
             //Death
-            if (health < 0 && gameObject != null)
+            if (health < 0 && gameObject != null && !dead)
             {
+                dead = true;
                 Destroy(gameObject);
                 // This keeps the spawner's bot count in step with the bots that are still alive.
                 PlayerSpawner.ps.NPCCount--;

@@ -50,6 +50,12 @@ public class FieldTests {
 		Assert.Equal (9, ExpPointsSpawner.ps.ObjectsNumber);
 		Play.Frames (10);
 		Assert.Equal (10, ExpPointsSpawner.ps.ObjectsNumber);
+
+		// A frame of two physics steps frees the slot once.
+		GameObject.FindGameObjectsWithTag ("ExpPoint") [0].GetComponent<ExpPoint> ().health = 0;
+		Engine.Frame (2);
+		Play.Frames (1);
+		Assert.Equal (GameObject.FindGameObjectsWithTag ("ExpPoint").Length, ExpPointsSpawner.ps.ObjectsNumber);
 	}
 
 	/// <summary>A guarded orb, with the tank just driven into its trigger.</summary>
@@ -120,6 +126,10 @@ public class FieldTests {
 		Play.Frames (1);
 		Assert.True (bots [0] == null);
 		Assert.True (PlayerSpawner.ps.NPCCount < 10);
+		Assert.Equal (Play.Bots ().Length, PlayerSpawner.ps.NPCCount);
+		// A frame of two physics steps frees the slot once.
+		bots [1].health = -1;
+		Engine.Frame (2);
 		Assert.Equal (Play.Bots ().Length, PlayerSpawner.ps.NPCCount);
 	}
 

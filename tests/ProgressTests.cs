@@ -141,6 +141,12 @@ public class ProgressTests {
 		Assert.True (player == null);
 		Assert.True (PlayerInput.myPlayer != null);
 		Assert.Equal ("Ann", PlayerInput.myPlayer.Name);
+
+		// A frame of two physics steps, with the destroy still pending in the second, makes one.
+		PlayerInput.myPlayer.health = -1;
+		Engine.Frame (2);
+		Play.Frames (1);
+		Assert.Single (GameObject.FindGameObjectsWithTag ("Player"));
 	}
 
 	[Fact]

@@ -29,7 +29,8 @@ namespace UnityEngine {
 
 	/// <summary>
 	/// One frame is one fixed step: Start for each new active behaviour, FixedUpdate, physics,
-	/// Update, coroutines resumed, destroyed objects removed.
+	/// Update, coroutines resumed, destroyed objects removed. A frame that falls behind runs
+	/// FixedUpdate and physics several times, as Unity does: Frame takes how many.
 	/// </summary>
 	public static class Engine {
 		/// <summary>The host's builder for each scene index.</summary>
@@ -50,7 +51,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public static void Frame () {
+		public static void Frame (int fixedSteps = 1) {
 			frame++;
 			if (levelToLoad >= 0) {
 				objects.ToList ().ForEach (Remove);
@@ -65,8 +66,10 @@ namespace UnityEngine {
 					Send (behaviour, "Start");
 				}
 			}
-			Call ("FixedUpdate");
-			Physics2D.Step ();
+			for (int step = 0; step < fixedSteps; step++) {
+				Call ("FixedUpdate");
+				Physics2D.Step ();
+			}
 			Call ("Update");
 			foreach (var routine in routines.ToList ()) {
 				routines.Remove (routine);

@@ -121,7 +121,7 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		/// <summary>One frame is one fixed step.</summary>
+		/// <summary>The fixed step; a frame runs one unless it falls behind.</summary>
 		public static float deltaTime { get { return 0.02f; } }
 	}
 
