@@ -21,9 +21,10 @@ public class BotInput : MonoBehaviour {
 	/// Range is an int picked in 9..11 per bot; bots hold between range-2 and range+2 of their
 	/// target.
 	/// </summary>
-	int range = Random.Range (9, 12);
+	int range;
 	
 	void Start () {
+		range = Random.Range (9, 12);
 		myPlayer = gameObject.GetComponent<PlayerStats>();
 		myPlayer.ShootCurrentSpeed = myPlayer.ShootSpeed;
 		rb2 = GetComponent<Rigidbody2D>();
