@@ -106,7 +106,7 @@ public class PlayerSpawner : MonoBehaviour {
 						UpdateSkinUI[4].SetActive(true);
 					}
 				}
-			}else if(PlayerInput.myPlayer.lvl >= 30 && PlayerInput.myPlayer.Skin > 4 && PlayerInput.myPlayer.Skin < 14) {
+			}else if(PlayerInput.myPlayer.lvl >= 30 && PlayerInput.myPlayer.Skin > 4 && PlayerInput.myPlayer.Skin < 14 && (PlayerInput.myPlayer.Skin < 10 || PlayerInput.myPlayer.Skin > 11)) {
 				if(UpdateUI.activeSelf == true){
 					UpdateUI.SetActive(false);
 				}
@@ -115,7 +115,7 @@ public class PlayerSpawner : MonoBehaviour {
 						t.gameObject.SetActive(false);
 					}
 				}
-				if (PlayerInput.myPlayer.Skin > 4 && PlayerInput.myPlayer.Skin < 8){
+				if (PlayerInput.myPlayer.Skin > 4 && PlayerInput.myPlayer.Skin < 7){
 					if(UpdateSkinUI[5].activeSelf == false){
 						UpdateSkinUI[5].SetActive(true);
 					}

@@ -208,9 +208,8 @@ public class PlayerStats : MonoBehaviour {
                 }
             }else if (lvl >= 30 && Skin > 4 && Skin < 14)
             {
-                // The branches are checked in order, so skin 7 matches this first branch and
-                // becomes 14. Only skins 8 and 9 reach the next branch.
-                if (Skin > 4 && Skin < 8)
+                // Skins 5 and 6 become 14, skins 7 to 9 become 15, and skins 12 and 13 become 16.
+                if (Skin > 4 && Skin < 7)
                 {
                     UpdateSkin(14);
                 }
