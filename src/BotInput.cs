@@ -94,10 +94,10 @@ public class BotInput : MonoBehaviour {
 			// Pushes away from tPos while also pulling toward the origin, so idle bots stay near
 			// the centre.
 			Vector3 npp = -((tPos - gameObject.transform.position) / (Vector3.Distance (gameObject.transform.position, tPos) + 10));
-			np.x += ((-transform.position.x / (Vector3.Distance (new Vector3 (0,0,0), transform.position) + 10)) + npp.x + 0);
-			np.y += ((-transform.position.y / (Vector3.Distance (new Vector3 (0,0,0), transform.position) + 10)) + npp.y + 0);
+			np.x += ((-transform.position.x / (Vector3.Distance (new Vector3 (0,0,0), transform.position) + 10)) + npp.x);
+			np.y += ((-transform.position.y / (Vector3.Distance (new Vector3 (0,0,0), transform.position) + 10)) + npp.y);
 			rb2.velocity = np * 7;
-			RayCastTrigg();
+			FindTarget();
 		}
 		lastPos = transform.position;
 		yield return null;
@@ -111,26 +111,26 @@ public class BotInput : MonoBehaviour {
 		}
 	}
 	
-	void RayCastTrigg(){
+	void FindTarget(){
 		RaycastHit2D[] hits;
 		hits = Physics2D.CircleCastAll (transform.position, 100.0f, transform.up, 30.0f);
 		// Picks random hits until a target sticks, trying at most as many times as there are hits;
 		// an index can repeat.
-		for (int IND = 0; IND < hits.Length && tObj == null; IND++){
+		for (int tries = 0; tries < hits.Length && tObj == null; tries++){
 			int i = Random.Range(0, hits.Length);
-			SettObj(hits[i].transform.gameObject);
+			SetTarget(hits[i].transform.gameObject);
 		}
 	}
-	void SettObj(GameObject tO){
-		if (tO != gameObject) {
+	void SetTarget(GameObject target){
+		if (target != gameObject) {
 			// Below level 28 orbs count as targets too; from then on only players do.
 			if (myPlayer.lvl < 28){
-				if (tO.tag.Equals ("Player") || tO.tag.Equals ("ExpPoint")) {
-					tObj = tO;
+				if (target.tag.Equals ("Player") || target.tag.Equals ("ExpPoint")) {
+					tObj = target;
 				}
 			} else {
-				if (tO.tag.Equals ("Player")) {
-					tObj = tO;
+				if (target.tag.Equals ("Player")) {
+					tObj = target;
 				}
 			}
 		}
