@@ -14,7 +14,7 @@ public class Bullet : MonoBehaviour {
 		this.damage = damage;
 		// Prevents a bullet from hitting the tank that fired it.
 		Physics2D.IgnoreCollision (GetComponent<CircleCollider2D> (), ownedMine.GetComponent<CircleCollider2D> ());
-		StartCoroutine (timerButtel ());
+		StartCoroutine (timerBullet ());
 	}
 
 	void OnCollisionEnter2D(Collision2D coll) {
@@ -63,7 +63,7 @@ public class Bullet : MonoBehaviour {
 	/// <summary>
 	/// Lifetime limit: a bullet that hits nothing is removed after one second.
 	/// </summary>
-	IEnumerator timerButtel(){
+	IEnumerator timerBullet(){
 
 			yield return new WaitForSeconds (1f);
 		if (gameObject != null) {

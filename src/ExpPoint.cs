@@ -13,7 +13,7 @@ public class ExpPoint : MonoBehaviour {
 	public int AddExp;
 	public int AddHealth;
 	SpriteRenderer sr;
-	Color lC;
+	Color baseColor;
 	public GameObject tObj;
 	// Destroy takes effect only at the end of the frame, after every physics step of that frame,
 	// so this makes sure a death is counted once.
@@ -22,7 +22,7 @@ public class ExpPoint : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		sr = GetComponent<SpriteRenderer> ();
-		lC = sr.color;
+		baseColor = sr.color;
 		// Whatever health is set in the inspector counts as full health.
 		maxHealth = health;
 	}
@@ -85,11 +85,11 @@ public class ExpPoint : MonoBehaviour {
 	
 	IEnumerator colorOnDamage(){
 		if (sr != null) {
-			sr.color = new Color(lC.r * 0.8f, lC.g * 0.8f, lC.b * 0.8f);
+			sr.color = new Color(baseColor.r * 0.8f, baseColor.g * 0.8f, baseColor.b * 0.8f);
 		}
 		yield return new WaitForSeconds(0.12f);
 		if (sr != null) {
-			sr.color = lC;
+			sr.color = baseColor;
 		}
 	}
 }
