@@ -31,14 +31,14 @@ public class PlayerSpawner : MonoBehaviour {
 		StartCoroutine(CUpdate());
 	}
 	IEnumerator StatsUpdate(){
-		while (1 == 1) {
+		while (true) {
 			// Sorted ascending by kills, so the rows are filled from the end of the array to put
 			// the top scorer in Stats[0].
 			GameObject[] pls = GameObject.FindGameObjectsWithTag("Player").OrderBy(go=>go.GetComponent<PlayerStats>().kils).ToArray(); 
 			for (int i=0;i<Stats.Length;i++){
 				if(pls.Length-1-i>=0){
-					PlayerStats ps = pls[pls.Length-1-i].GetComponent<PlayerStats>();
-					Stats[i].text = ps.Name + " ("+ps.kils+")";
+					PlayerStats stats = pls[pls.Length-1-i].GetComponent<PlayerStats>();
+					Stats[i].text = stats.Name + " ("+stats.kils+")";
 				}
 				else Stats[i].text =string.Empty;
 			}
@@ -165,7 +165,7 @@ public class PlayerSpawner : MonoBehaviour {
 	public void UpdateSkin(int i){
 		PlayerInput.myPlayer.UpdateSkin(i);
 	}
-	public void CreatePlayerObject(){;
+	public void CreatePlayerObject(){
 		convas.SetActive(true);
 		Vector3 pos = new Vector3 (Random.Range(-50, 50), Random.Range(-50, 50), 0.1f);
 		Instantiate(myPlayer, pos, Quaternion.identity);
